@@ -1,0 +1,11 @@
+using System;
+
+namespace alleNor.CommonBL.Configuration
+{
+	/// <summary>
+	/// Marks a property as ignored for configuration management purposes.
+	/// </summary>
+	public class ConfigIgnore : Attribute
+	{
+	}
+}
