@@ -127,7 +127,7 @@ namespace alleNor.GeoConverter
                     Location = new Point(5, 5),
                     AutoEllipsis = true,
                     AutoSize = false,
-                    Size = new Size(121, 13)
+                    Size = new Size(121, 15)
                 };
                 var lblDesc = new Label {
                     Name = "lblDesc_" + name,

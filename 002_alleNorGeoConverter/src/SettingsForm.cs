@@ -155,6 +155,9 @@ namespace alleNor.GeoConverter
 					Name = $"gb_{typeName}",
 					Text = firstConverter.Name + ":",
 					AutoSize = true,
+					// Mono sizes an AutoSize group box by its undocked children only, so the width is
+					// given as a minimum.
+					MinimumSize = new Size(pnlConverterSpecific.ClientSize.Width - 6, 0),
 					Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right
 				};
 
@@ -300,8 +303,8 @@ namespace alleNor.GeoConverter
 			else
 			{
 				previousSelectedItem = selected;
-				// The path box is editable only for "Other". Default stores an empty path and a
-				// registry browser stores its command.
+				// The path box is editable only for "Other", which keeps the path already there.
+				// Default stores an empty path and a registry browser stores its command.
 				tbBrowserPath.Enabled = false;
 
 				if (selected == Browser.Default)
@@ -310,7 +313,6 @@ namespace alleNor.GeoConverter
 				}
 				else if (selected == Browser.Other)
 				{
-					tbBrowserPath.Text = "";
 					tbBrowserPath.Enabled = true;
 				}
 				else

@@ -1,5 +1,4 @@
 using alleNor.GeoConv.Datums;
-using alleNor.GeoConv.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -49,8 +48,9 @@ namespace alleNor.GeoConv
         public String ReadSetting(String subKey)
         {
             // The app settings key is "<type full name>:<subKey>". SettingsKeyType lets several
-            // subclasses share one key prefix. Returns null when the key is absent.
-            return ConfigurationManager.AppSettings[(SettingsKeyType ?? GetType()).FullName + ":" + subKey];
+            // subclasses share one key prefix. Returns null when the key is absent or saved empty.
+            String value = ConfigurationManager.AppSettings[(SettingsKeyType ?? GetType()).FullName + ":" + subKey];
+            return String.IsNullOrEmpty(value) ? null : value;
         }
 
         // ******************************************************************

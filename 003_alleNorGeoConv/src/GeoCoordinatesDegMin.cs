@@ -3,8 +3,8 @@ using System;
 namespace alleNor.GeoConv
 {
     /// <summary>
-    /// Degrees with decimal minutes. The sign is held on the degrees, and minutes are kept in
-    /// 0..&lt;60.
+    /// Degrees with decimal minutes. The sign belongs to the whole angle: degrees and minutes are
+    /// kept as its magnitude's parts (minutes in 0..&lt;60), and the hemisphere follows its sign.
     /// </summary>
     public class GeoCoordinatesDegMin : GeoCoordinatesBase
     {
@@ -24,12 +24,12 @@ namespace alleNor.GeoConv
         public override void FromGeoCoordinates(GeoCoordinates src)
         {
             base.FromGeoCoordinates(src);
-            // The cast truncates toward zero, so for negative input the minutes come out negative
-            // too, e.g. -52.5 gives -52 and -30.
+            // The cast truncates toward zero and the minutes are taken as a magnitude, e.g. -52.5
+            // gives -52 and 30.
             _latDeg = (int)Latitude;
-            _latMin = (Latitude - _latDeg) * 60.0d;
+            _latMin = Math.Abs(Latitude - _latDeg) * 60.0d;
             _lonDeg = (int)Longitude;
-            _lonMin = (Longitude - _lonDeg) * 60.0d;
+            _lonMin = Math.Abs(Longitude - _lonDeg) * 60.0d;
         }
 
         public override Boolean TryParse(String value)
@@ -66,10 +66,10 @@ namespace alleNor.GeoConv
                 return false;
             _lonMin = dblRes;
 
-            // The minutes are added even when degrees are negative, so "-52 30" becomes -51.5 and
-            // not -52.5.
-            Latitude = _latDeg + (_latMin / 60d);
-            Longitude = _lonDeg + (_lonMin / 60d);
+            // The sign of the degree part applies to the whole angle, so "-52 30" becomes -52.5;
+            // it is read from the text, because "-0" parses as 0.
+            Latitude = (parts[0].StartsWith("-") ? -1 : 1) * (Math.Abs(_latDeg) + (_latMin / 60d));
+            Longitude = (parts[2].StartsWith("-") ? -1 : 1) * (Math.Abs(_lonDeg) + (_lonMin / 60d));
 
             return true;
         }
@@ -78,11 +78,11 @@ namespace alleNor.GeoConv
 
         public override string ToString()
         {
-            // Hemisphere comes from the sign of the degrees, so a value between 0 and -1 degree
-            // prints as N.
+            // Hemisphere comes from the sign of the whole angle, so a value between 0 and -1 degree
+            // prints as S.
             return String.Format("{0:00}°{1}'{2} {3:000}°{4}'{5}",
-                                 Math.Abs(_latDeg), _latMin.ToString(FORMAT_MIN, NFI), _latDeg < 0 ? 'S' : 'N',
-                                 Math.Abs(_lonDeg), _lonMin.ToString(FORMAT_MIN, NFI), _lonDeg < 0 ? 'W' : 'E');
+                                 Math.Abs(_latDeg), _latMin.ToString(FORMAT_MIN, NFI), Latitude < 0 ? 'S' : 'N',
+                                 Math.Abs(_lonDeg), _lonMin.ToString(FORMAT_MIN, NFI), Longitude < 0 ? 'W' : 'E');
         }
     }
 }

@@ -26,17 +26,18 @@ namespace alleNor.GeoConv
         public override void FromGeoCoordinates(GeoCoordinates src)
         {
             base.FromGeoCoordinates(src);
-            _latDeg = (int)Latitude;
-            // The degree fraction is turned into minutes, and the fraction of that into seconds.
-            // For example, 52.51 gives 52°, 30.6 minutes, then 30' and 36".
-            double latminsec = (Latitude - _latDeg) * 60.0d;
-            _latMin = (int)latminsec;
-            _latSec = (latminsec - _latMin) * 60.0d;
+            // The magnitude is counted in the printed tenths of a second, so 151.2 gives 151°12'00.0"
+            // and not 151°11'60.0". Minutes and seconds are magnitudes; the sign stays with the
+            // degrees and Latitude.
+            long latTenths = (long)Math.Round(Math.Abs(Latitude) * 36000d);
+            _latDeg = Math.Sign(Latitude) * (int)(latTenths / 36000);
+            _latMin = (int)(latTenths / 600 % 60);
+            _latSec = latTenths % 600 / 10d;
 
-            _lonDeg = (int)Longitude;
-            double lonminsec = (Longitude - _lonDeg) * 60.0d;
-            _lonMin = (int)lonminsec;
-            _lonSec = (lonminsec - _lonMin) * 60.0d;
+            long lonTenths = (long)Math.Round(Math.Abs(Longitude) * 36000d);
+            _lonDeg = Math.Sign(Longitude) * (int)(lonTenths / 36000);
+            _lonMin = (int)(lonTenths / 600 % 60);
+            _lonSec = lonTenths % 600 / 10d;
         }
 
         private const String FORMAT_SEC = "00.0";
@@ -87,10 +88,9 @@ namespace alleNor.GeoConv
                 return false;
             _lonSec = dblRes;
 
-            // Minutes and seconds are added regardless of the sign of the degrees, as in the
-            // degree-minute form.
-            Latitude = _latDeg + (_latMin / 60d) + (_latSec / 3600d);
-            Longitude = _lonDeg + (_lonMin / 60d) + (_lonSec / 3600d);
+            // The sign of the degree part applies to the whole angle, as in the degree-minute form.
+            Latitude = (parts[0].StartsWith("-") ? -1 : 1) * (Math.Abs(_latDeg) + (_latMin / 60d) + (_latSec / 3600d));
+            Longitude = (parts[3].StartsWith("-") ? -1 : 1) * (Math.Abs(_lonDeg) + (_lonMin / 60d) + (_lonSec / 3600d));
 
             return true;
         }
@@ -98,8 +98,8 @@ namespace alleNor.GeoConv
         public override String ToString()
         {
             return String.Format("{0:00}°{1:00}'{2}''{3} {4:000}°{5:00}'{6}''{7}",
-                                 Math.Abs(_latDeg), _latMin, _latSec.ToString(FORMAT_SEC, NFI), _latDeg < 0 ? 'S' : 'N',
-                                 Math.Abs(_lonDeg), _lonMin, _lonSec.ToString(FORMAT_SEC, NFI), _lonDeg < 0 ? 'W' : 'E');
+                                 Math.Abs(_latDeg), _latMin, _latSec.ToString(FORMAT_SEC, NFI), Latitude < 0 ? 'S' : 'N',
+                                 Math.Abs(_lonDeg), _lonMin, _lonSec.ToString(FORMAT_SEC, NFI), Longitude < 0 ? 'W' : 'E');
         }
     }
 }

@@ -211,6 +211,20 @@ namespace alleNor.CommonBL.Configuration
 			{
 				return null;
 			}
+
+			// Written in the forms that ConvertTo reads back
+			if (value is Color color)
+			{
+				return ColorTranslator.ToHtml(color);
+			}
+			if (value is Point point)
+			{
+				return point.X + "," + point.Y;
+			}
+			if (value is SecureString secure)
+			{
+				return ENCRYPTED_PATTERN + Crypt.EncryptString(secure);
+			}
 			return value.ToString();
 		}
 

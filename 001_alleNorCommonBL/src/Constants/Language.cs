@@ -1,0 +1,8 @@
+namespace alleNor.CommonBL.Constants
+{
+	public enum Language
+	{
+		EN_US,
+		DE_DE
+	}
+}
