@@ -58,9 +58,20 @@ public class Config
                 // Without the refresh, the getter would keep returning the value cached before the
                 // save.
                 cfg.Save(ConfigurationSaveMode.Modified);
-                ConfigurationManager.RefreshSection("appSettings");
+                RefreshAppSettings();
             }
         }
+    }
+
+    /// <summary>
+    /// Makes the next read of appSettings load the saved file. Mono's RefreshSection does nothing,
+    /// so there the configuration that its configuration system keeps is dropped too.
+    /// </summary>
+    private static void RefreshAppSettings()
+    {
+        ConfigurationManager.RefreshSection("appSettings");
+        var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+        system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
     }
 
     public void BeginSave()
@@ -75,7 +86,7 @@ public class Config
 
         _cfg.Save(ConfigurationSaveMode.Modified);
         _cfg = null;
-        ConfigurationManager.RefreshSection("appSettings");
+        RefreshAppSettings();
     }
 
     public List<KeyValuePair<string, KeyValuePair<ICoordinateSystemConverter, IDatumConverter>>> VisibleConverters
