@@ -60,6 +60,7 @@ namespace alleNor.Common.Forms
 			Controls.Add(btnOK);
 			AcceptButton = btnOK;
 			CancelButton = btnOK;
+			ActiveControl = btnOK;
 		}
 	}
 }

@@ -43,6 +43,7 @@ namespace alleNor.Common.Forms
 			Controls.Add(btnOK);
 			AcceptButton = btnOK;
 			CancelButton = btnOK;
+			ActiveControl = btnOK;
 		}
 
 		public static void Show(Exception exception)
