@@ -3,8 +3,8 @@ using System;
 namespace alleNor.GeoConv
 {
     /// <summary>
-    /// Degrees with decimal minutes. The sign belongs to the whole angle: degrees and minutes are
-    /// kept as its magnitude's parts (minutes in 0..&lt;60), and the hemisphere follows its sign.
+    /// Degrees with decimal minutes. The sign belongs to the whole angle: the degrees carry it, the
+    /// minutes are kept as a magnitude in 0..&lt;60, and the hemisphere follows the sign of Latitude.
     /// </summary>
     public class GeoCoordinatesDegMin : GeoCoordinatesBase
     {
