@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -32,6 +33,11 @@ namespace alleNor.Tests
 			public IDictionary<string, string> Saved;
 
 			protected override void Save(IDictionary<string, string> parameters) => Saved = parameters;
+		}
+
+		private class SecretConfig : AppSettingsConfig
+		{
+			public SecureString Secret { get; set; }
 		}
 
 		private class UnknownTypeConfig : TypedConfig
@@ -166,6 +172,18 @@ namespace alleNor.Tests
 
 			var unknown = Assert.Throws<ArgumentException>(() => new UnknownTypeConfig().Init(new Dictionary<string, string> { { "Address", "http://x" } }));
 			Assert.Equal("Der Wert für Address konnte nicht geladen werden: [Address] Der Zieltyp System.Uri wird nicht unterstützt..", unknown.Message);
+		}
+
+		[Fact]
+		public void AppSettingsKeepASecretGivenInPlainTextEncrypted()
+		{
+			_ = Ui.StartDialogs;
+			GeoConverter.Config.I["Secret"] = "geheim";
+			var config = new SecretConfig();
+
+			Assert.Equal("geheim", Crypt.ToInsecureString(config.Secret));
+			var stored = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["Secret"].Value;
+			Assert.StartsWith("%Encrypted%", stored);
 		}
 
 		[Fact]

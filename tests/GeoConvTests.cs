@@ -92,12 +92,14 @@ namespace alleNor.Tests
 		[Theory]
 		[InlineData(typeof(UTM), "61N 500000 5000000", "Die Zone muss zwischen 1 und 60 liegen.")]
 		[InlineData(typeof(UTM), "33N 950000 5000000", null)]
+		[InlineData(typeof(UTM), "33, 389918 5819699", null)]
+		[InlineData(typeof(UTMLatBand), "33O 389918 5819699", null)]
 		[InlineData(typeof(UTMREF), "33U II 12345 12345", "Die UTM-Referenz ist ungültig.")]
 		[InlineData(typeof(UTMREF), "75U UU 12345 12345", "Die Zone muss zwischen 1 und 60 liegen.")]
 		public void InputTheEngineRejectsShowsItsText(Type type, string input, string message)
 		{
 			var converter = (ICoordinateSystemConverter)Activator.CreateInstance(type);
-			// An easting outside 100000..900000 is no UTM at all.
+			// An easting outside 100000..900000, or a character that is no hemisphere or band, is no UTM at all.
 			Assert.Equal(message != null, converter.TryParse(input));
 			if (message != null)
 				Assert.Equal(message, Assert.Throws<ConversationException>(() => converter.ToGeoCoordinates()).Message);

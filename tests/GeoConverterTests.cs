@@ -50,7 +50,11 @@ namespace alleNor.Tests
 			Ui.ShowConverters("");
 			using (var form = Ui.Open())
 			{
+				// North of 84° the UTM lines fail; the next position clears their error.
+				Ui.Find<TextBox>(form, "tbInput").Text = "85.5 10.5";
+				Assert.NotEqual("", Ui.Field<ErrorProvider>(form, "errorProvider").GetError(Line(form, "UTM")));
 				Ui.Find<TextBox>(form, "tbInput").Text = "52.516275 13.377704";
+				Assert.Equal("", Ui.Field<ErrorProvider>(form, "errorProvider").GetError(Line(form, "UTM")));
 
 				var lines = Ui.All(form).OfType<TextBox>().Where(x => x.Name.StartsWith("tb_")).ToList();
 				Assert.Equal(8, lines.Count);
@@ -77,6 +81,11 @@ namespace alleNor.Tests
 				Assert.Equal("Die Eingabe passt zu mehreren Koordinatensystemen:\r\nUTM (WGS84 / ETRS89), UTM mit Breitenband (WGS84 / ETRS89)",
 					Error(form, "warningProvider"));
 				Assert.Equal("52.5162738N 013.3777034E", Line(form, "GeoCoordinates").Text);
+
+				// Band S lies north, where this northing is off the grid: only the hemisphere reading fits.
+				input.Text = "33S 389918 9800000";
+				Assert.Equal("", Error(form, "warningProvider"));
+				Assert.Equal("UTM (WGS84 / ETRS89)", Ui.Find<ComboBox>(form, "cbModules").Text);
 
 				input.Text = "61N 500000 5000000";
 				Assert.Equal("Die Zone muss zwischen 1 und 60 liegen.", Error(form, "errorProvider"));
@@ -151,6 +160,10 @@ namespace alleNor.Tests
 				Assert.Equal("NoSuchGrid (Fehler)", Ui.Find<Label>(form, "lbl_NoSuchGrid").Text);
 				Assert.Equal("Das Modul konnte nicht geladen werden. Das Koordinatensystem NoSuchGrid wurde nicht gefunden.", Line(form, "NoSuchGrid").Text);
 				Assert.Equal("Das Modul konnte nicht geladen werden. Das Datum NoSuchDatum wurde nicht gefunden.", Ui.Find<Label>(form, "lblDesc_UTM:NoSuchDatum").Text);
+
+				// Saved again, the missing modules keep their names.
+				Ui.OpenSettings(form, dialog => Ui.Find<Button>(dialog, "btnOK").PerformClick());
+				Assert.Equal("TestGrid:WGS84,NoSuchGrid,UTM:NoSuchDatum", ConfigurationManager.AppSettings["VisibleConverters"]);
 			}
 		}
 

@@ -98,7 +98,7 @@ namespace alleNor.CommonBL
 		public static void RunUpdater(string arguments)
 		{
 			// Read updater location from registry
-			var updaterPathKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\alleNor\Updater");
+			using var updaterPathKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\alleNor\Updater");
 			if (updaterPathKey == null)
 			{
 				throw new NotSupportedException(BLResources.UpdaterNotInstalled);
@@ -157,7 +157,7 @@ namespace alleNor.CommonBL
 		public static bool IsProgramMarkedAsUpdatable()
 		{
 			var name = Assembly.GetEntryAssembly().GetName();
-			var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\alleNor\Update\" + name.Name);
+			using var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\alleNor\Update\" + name.Name);
 			return key != null;
 		}
 
@@ -168,7 +168,7 @@ namespace alleNor.CommonBL
 		{
 			var name = Assembly.GetEntryAssembly().GetName();
 			var company = @"SOFTWARE\alleNor\" + name.Name;
-			var reg = (currentUser ? Registry.CurrentUser : Registry.LocalMachine).CreateSubKey(company);
+			using var reg = (currentUser ? Registry.CurrentUser : Registry.LocalMachine).CreateSubKey(company);
 
 			foreach (var pair in values)
 			{
@@ -213,7 +213,7 @@ namespace alleNor.CommonBL
 			}
 
 			// Registry key available?
-			var registry = (currentUser ? Registry.CurrentUser : Registry.LocalMachine).OpenSubKey(@"SOFTWARE\alleNor\" + programNameOrNull);
+			using var registry = (currentUser ? Registry.CurrentUser : Registry.LocalMachine).OpenSubKey(@"SOFTWARE\alleNor\" + programNameOrNull);
 			if (registry == null)
 			{
 				return new Dictionary<string, object>();

@@ -23,6 +23,14 @@ public class Config
 
     private List<KeyValuePair<string, KeyValuePair<ICoordinateSystemConverter, IDatumConverter>>> _visibleConverters;
 
+    /// <summary>
+    /// Without it the runtime may create I before the first use, outside the caller's error
+    /// handling, e.g. while compiling a method that reads it.
+    /// </summary>
+    static Config()
+    {
+    }
+
     private Config()
     {
         LoadModules();
@@ -95,8 +103,9 @@ public class Config
         set
         {
             // Each entry is saved as "CoordinateClassName:DatumClassName", e.g. "UTMREF:WGS84",
-            // joined by commas. A null or empty list removes the key, so the next start shows all
-            // converters again.
+            // joined by commas. A placeholder is saved as the class it stands for, and one that is
+            // its own datum without a datum part, so the entry finds its module once it loads. A
+            // null or empty list removes the key, so the next start shows all converters again.
             _visibleConverters = value;
 
             var cfg = _cfg ?? ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
@@ -104,13 +113,15 @@ public class Config
             cfgSettings.Remove(VISIBLE_CONVERTERS_KEY);
             if (value != null && value.Count > 0)
                 cfgSettings.Add(VISIBLE_CONVERTERS_KEY,
-                                value.Select(x => $"{x.Value.Key.GetType().Name}:{x.Value.Value.GetType().Name}").ToString(","));
+                                value.Select(x => ClassName(x.Value.Key) + (ReferenceEquals(x.Value.Key, x.Value.Value) ? "" : ":" + ClassName(x.Value.Value))).ToString(","));
 
             // Unlike the indexer, this save does not refresh appSettings; the new list is kept in
             // the field.
             if (_cfg == null) cfg.Save(ConfigurationSaveMode.Modified);
         }
     }
+
+    private static string ClassName(object module) => module is ErrorConverter ec ? ec.ClassName : module.GetType().Name;
 
     private void LoadModules()
     {

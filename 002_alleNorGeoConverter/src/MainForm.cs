@@ -59,7 +59,8 @@ namespace alleNor.GeoConverter
         }
 
 
-        private List<ModuleControlsLine> _moduleControls;
+        // Empty until LoadModules succeeds, so input still works when loading failed.
+        private List<ModuleControlsLine> _moduleControls = new List<ModuleControlsLine>();
         private string _helpFile;
 
 
@@ -106,7 +107,13 @@ namespace alleNor.GeoConverter
         private void LoadModules()
         {
             // Rebuilds all lines and combo items. It is also called again after settings are
-            // accepted.
+            // accepted, and then releases the old lines' controls, fonts and images first.
+            foreach (var line in _moduleControls)
+            {
+                line.DescriptionLabel.Font.Dispose();
+                line.Hyperlink.Image.Dispose();
+                line.Panel.Dispose();
+            }
             _moduleControls = new List<ModuleControlsLine>(cfg.VisibleConverters.Count);
             pnlModules.Controls.Clear();
             foreach (var converterDescriptor in cfg.VisibleConverters)
@@ -209,6 +216,8 @@ namespace alleNor.GeoConverter
             foreach (var line in _moduleControls)
             {
                 line.TextBox.Clear();
+                errorProvider.SetError(line.TextBox, null);
+                warningProvider.SetError(line.TextBox, null);
                 line.Hyperlink.Hide();
             }
             tbInput.Tag = null;
@@ -262,11 +271,9 @@ namespace alleNor.GeoConverter
                 {
                     var coords = ToGeoCoordinates(converterObj, converter.DatumConverter);
                     // Only the first successful match, the one with the lowest index, is kept for
-                    // the hyperlinks.
+                    // the output lines and the hyperlinks.
                     if (tbInput.Tag == null)
                         tbInput.Tag = coords;
-                    // Runs once per match, and every run overwrites all output lines.
-                    ConvertCoordinates(coords);
                 }
                 catch (Exception e)
                 {
@@ -276,6 +283,10 @@ namespace alleNor.GeoConverter
                     results.Remove(i);
                 }
             }
+            // Converted once, after every match has read its own parse, because converting
+            // overwrites the point that each converter parsed.
+            if (tbInput.Tag is GeoCoordinates first)
+                ConvertCoordinates(first);
             var resultCount = results.Count;
             if (resultCount == 0)
             {
@@ -417,7 +428,9 @@ namespace alleNor.GeoConverter
 
         private void mnuHelpAbout_Click(object sender, EventArgs e)
         {
-            new AboutBox(Icon.ToBitmap(), UIResources.LicensePostcardWare, Resources.License).ShowDialog();
+            using var image = Icon.ToBitmap();
+            using var about = new AboutBox(image, UIResources.LicensePostcardWare, Resources.License);
+            about.ShowDialog();
         }
 
         #endregion
@@ -429,7 +442,7 @@ namespace alleNor.GeoConverter
 
         private void mnuFileSettings_Click(object sender, EventArgs e)
         {
-            var dlg = new SettingsForm();
+            using var dlg = new SettingsForm();
             if (dlg.ShowDialog() == DialogResult.OK)
                 LoadModules();
         }

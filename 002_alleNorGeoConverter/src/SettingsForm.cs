@@ -116,6 +116,7 @@ namespace alleNor.GeoConverter
 					selected = browser;
 				}
 			}
+			browserKey.Dispose();
 
 			if (selected != null)
 			{
@@ -226,8 +227,10 @@ namespace alleNor.GeoConverter
 			public Browser(RegistryKey key)
 			{
 				Name = key.GetValue("") as string;
-				RegistryKey subKey = key.OpenSubKey(@"shell\open\command");
+				using RegistryKey subKey = key.OpenSubKey(@"shell\open\command");
 				Path = subKey?.GetValue("") as string;
+				// The caller opens the key for this browser alone, so it is closed here.
+				key.Dispose();
 			}
 
 			private Browser(string name)

@@ -29,7 +29,7 @@ namespace alleNor.GeoConv
 
         public UTM()
         {
-            _utmPattern = new Regex(UTM_PATTERN_BASE.Replace(HEMISPHERE, "N,S"));
+            _utmPattern = new Regex(UTM_PATTERN_BASE.Replace(HEMISPHERE, "NS"));
         }
 
         // ******************************************************************

@@ -11,7 +11,7 @@ namespace alleNor.GeoConv
     {
         public UTMLatBand()
         {
-            _utmPattern = new Regex(UTM_PATTERN_BASE.Replace(HEMISPHERE, "C-H,J-X"));
+            _utmPattern = new Regex(UTM_PATTERN_BASE.Replace(HEMISPHERE, "C-HJ-NP-X"));
         }
 
         private static readonly Char[] LAT_BANDS = @"CDEFGHJKLMNPQRSTUVWX".ToCharArray();

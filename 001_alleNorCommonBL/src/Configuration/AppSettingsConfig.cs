@@ -15,6 +15,9 @@ namespace alleNor.CommonBL.Configuration
 		public AppSettingsConfig()
 		{
 			var nvc = ConfigurationManager.AppSettings;
+			// A value that loading changes, such as a secret given in plain text, is written back
+			// in its new form at once.
+			ValueChanged += (sender, pair) => Save(new Dictionary<string, string> { { pair.Key, pair.Value } });
 			Init(nvc.AllKeys.ToDictionary(x => x, x => nvc[x]));
 		}
 

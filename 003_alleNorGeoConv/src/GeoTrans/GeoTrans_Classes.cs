@@ -390,10 +390,6 @@ namespace alleNor.GeoConv.GeoTrans {
 				errors.Add(Resources.LAT_ERROR);
 			}
 
-			if ((error & Error.MGRS_LAT_ERROR) == Error.MGRS_LAT_ERROR) {
-				errors.Add(Resources.LAT_ERROR);
-			}
-
 			if ((error & Error.MGRS_LON_ERROR) == Error.MGRS_LON_ERROR) {
 				errors.Add(Resources.LON_ERROR);
 			}
