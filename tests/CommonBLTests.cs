@@ -67,7 +67,7 @@ namespace alleNor.Tests
 
 		private static string CopyOfExample()
 		{
-			var source = Path.Combine(Ui.Root, "001_alleNorCommonBL", "example", "bin", "Debug", "net48");
+			var source = Path.Combine(Ui.Root, "alleNor.CommonBL.Example", "bin", "Debug", "net48");
 			var dir = Path.Combine(Path.GetTempPath(), "example-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			foreach (var file in Directory.GetFiles(source))

@@ -1,5 +1,5 @@
 // Stand-in for dtcc.dll, the native geodesy engine that
-// 003_alleNorGeoConv/src/GeoTrans/GeoTrans_Classes.cs imports, which can't be had here.
+// alleNor.GeoConv/GeoTrans/GeoTrans_Classes.cs imports, which can't be had here.
 // It exports exactly the functions the project calls (extern "C", cdecl), takes and returns
 // angles in radians and returns the Error flags declared in GeoTrans_Classes.cs. The projection
 // math is GeographicLib's (Debian package libgeographiclib-dev).
