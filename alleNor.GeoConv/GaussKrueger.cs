@@ -12,9 +12,9 @@ namespace alleNor.GeoConv
     public class GaussKrueger : SimpleCoordinateSystemConverter
     {
         private const Double GK_a = 6377397.155;
-        private const Double GK_f = 0.003342773182174806;
-        private const Double TO_ZONE = 19.098593171027442;
-        private const Double FROM_ZONE = 0.05235987755982988;
+        private const Double GK_f = 1 / 299.1528128;
+        private const Double TO_ZONE = 180 / (3 * Math.PI);
+        private const Double FROM_ZONE = 3 * Math.PI / 180;
 
         internal Int32 _zone;
         internal Double _easting;
@@ -39,7 +39,7 @@ namespace alleNor.GeoConv
             Double longitudeRad = geoRad.LongitudeRad;
             // Wraps western longitudes into 0..2π so the zone number is never negative.
             if (longitudeRad < 0)
-                longitudeRad += 6.283185307279586;
+                longitudeRad += 2 * Math.PI;
             // Zones are three degrees wide: TO_ZONE is 1/(3° in radians) and FROM_ZONE is 3° in
             // radians. For example, 10°E gives zone round(3.33) = 3 with a central meridian of 9°.
             _zone = (Int32)Math.Round(longitudeRad * TO_ZONE);

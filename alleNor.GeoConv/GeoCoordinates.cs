@@ -36,7 +36,7 @@ namespace alleNor.GeoConv
             /// <summary>
             /// Degrees per radian (180/π).
             /// </summary>
-            private const Double TO_DEG = 57.295779513082323;
+            private const Double TO_DEG = 180 / Math.PI;
             public readonly Double LatitudeRad;
             public readonly Double LongitudeRad;
 
@@ -67,7 +67,7 @@ namespace alleNor.GeoConv
         {
             String[] parts = Split(value, 2);
 
-            if ((parts == null))
+            if (parts == null)
                 return false;
 
             Double result;
