@@ -91,23 +91,23 @@ namespace alleNor.GeoConv
                 return parts;
 
             // Index of the last latitude part: 0 for 2 parts, 1 for 4, 2 for 6.
-            Int32 zeroBased = (expectedCount - 2) >> 1;
+            Int32 lastLatitudeIndex = (expectedCount - 2) >> 1;
 
-            Int32 hemisphereSign = parts[zeroBased].IndexOfAny(HEMISPHERES);
+            Int32 hemisphereIndex = parts[lastLatitudeIndex].IndexOfAny(HEMISPHERES);
 
-            if ((hemisphereSign < 0) || (hemisphereSign == value.Length - 1))
+            if ((hemisphereIndex < 0) || (hemisphereIndex == value.Length - 1))
                 return null;
 
             String[] result = new String[expectedCount];
 
-            if (zeroBased > 0)
+            if (lastLatitudeIndex > 0)
             {
-                Array.Copy(parts, result, zeroBased);
-                Array.Copy(parts, zeroBased + 1, result, zeroBased + 2, zeroBased);
+                Array.Copy(parts, result, lastLatitudeIndex);
+                Array.Copy(parts, lastLatitudeIndex + 1, result, lastLatitudeIndex + 2, lastLatitudeIndex);
             }
 
-            result[zeroBased] = parts[zeroBased].Substring(0, hemisphereSign + 1);
-            result[zeroBased + 1] = parts[zeroBased].Substring(hemisphereSign + 1);
+            result[lastLatitudeIndex] = parts[lastLatitudeIndex].Substring(0, hemisphereIndex + 1);
+            result[lastLatitudeIndex + 1] = parts[lastLatitudeIndex].Substring(hemisphereIndex + 1);
 
             return result;
         }
@@ -134,9 +134,9 @@ namespace alleNor.GeoConv
                 Char hemis = parts[index].Last();
                 if (HEMISPHERES.Contains(hemis))
                 {
-                    Int32 doubleIndex = i * length;
+                    Int32 degreeIndex = i * length;
                     if (HEMISPHERE_SW.Contains(hemis))
-                        parts[doubleIndex] = "-" + parts[doubleIndex];
+                        parts[degreeIndex] = "-" + parts[degreeIndex];
                     parts[index] = parts[index].Substring(0, parts[index].Length - 1);
                 }
             }

@@ -36,7 +36,7 @@ namespace alleNor.GeoConv
         {
             String[] parts = Split(value, 4);
 
-            if ((parts == null))
+            if (parts == null)
                 return false;
 
             Int32 intRes;

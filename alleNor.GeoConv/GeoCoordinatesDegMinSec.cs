@@ -47,7 +47,7 @@ namespace alleNor.GeoConv
             // them and set their signs.
             String[] parts = Split(value, 6);
 
-            if ((parts == null))
+            if (parts == null)
                 return false;
 
             Int32 intRes;

@@ -169,7 +169,7 @@ namespace alleNor.GeoConv.GeoTrans {
 
 		[DllImport("dtcc.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		public static extern Error Convert_Transverse_Mercator_To_Geodetic(
-			double easting, double northing, out double latitute, out double longitude);
+			double easting, double northing, out double latitude, out double longitude);
 
 		#endregion
 
@@ -272,7 +272,7 @@ namespace alleNor.GeoConv.GeoTrans {
 
 		[DllImport("dtcc.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		public static extern Error Convert_UTM_To_Geodetic (
-			int zone, char hemisphere, double easting, double northing, out double latitute, out double longitude);
+			int zone, char hemisphere, double easting, double northing, out double latitude, out double longitude);
 
 		#endregion
 
@@ -370,7 +370,7 @@ namespace alleNor.GeoConv.GeoTrans {
 
 		[DllImport("dtcc.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
 		public static extern Error Convert_MGRS_To_Geodetic (
-			[MarshalAs(UnmanagedType.LPStr)] string mgrs, out double latitute, out double longitude);
+			[MarshalAs(UnmanagedType.LPStr)] string mgrs, out double latitude, out double longitude);
 
 		#endregion
 
