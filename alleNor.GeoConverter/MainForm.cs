@@ -35,9 +35,6 @@ namespace alleNor.GeoConverter
                                       Panel panel, Label nameLabel, Label descriptionLabel, TextBox textBox, PictureBox hyperlink,
                                       ICoordinateSystemConverter converter, IDatumConverter datumConverter)
             {
-                // Zeroes every field before the assignments below, so the struct still counts as
-                // fully assigned if a field is added later without being set here.
-                this = default(ModuleControlsLine);
                 Name = name;
                 Panel = panel;
                 NameLabel = nameLabel;
@@ -233,43 +230,41 @@ namespace alleNor.GeoConverter
         {
             ClearCoordinates();
 
-            var converters = cbModules.Items;
+            var lines = cbModules.Items;
             // Cleared before detection so an earlier choice never survives a new input.
             cbModules.SelectedIndex = -1;
             // ReSharper disable once UseObjectOrCollectionInitializer
             var results = new Dictionary<int, ModuleControlsLine>(2);
             // Indexes here equal combo box indexes, because LoadModules adds the items in the same
             // order as the lines. The selection below relies on that.
-            for (var i = 0; i < converters.Count; i++)
+            for (var i = 0; i < lines.Count; i++)
             {
-                var converter = (ModuleControlsLine)converters[i];
-                var converterObj = converter.Converter;
+                var line = (ModuleControlsLine)lines[i];
                 bool canParse;
                 // A converter that throws while parsing counts as no match, so it cannot stop
                 // detection for the others.
                 try
                 {
-                    canParse = converterObj.TryParse(tbInput.Text);
+                    canParse = line.Converter.TryParse(tbInput.Text);
                 }
                 catch (Exception)
                 {
                     canParse = false;
                 }
                 if (canParse)
-                    results.Add(i, converter);
+                    results.Add(i, line);
             }
 
             // Keys are copied first because failed matches are removed from the dictionary inside
             // the loop.
-            var errorIndexes = results.Keys.ToArray();
-            var read = new KeyValuePair<int, string>(-1, null);
-            foreach (var i in errorIndexes.OrderBy(x=>x))
+            var matchIndexes = results.Keys.ToArray();
+            var lastError = new KeyValuePair<int, string>(-1, null);
+            foreach (var i in matchIndexes.OrderBy(x=>x))
             {
-                var converter = results[i];
-                var converterObj = converter.Converter;
+                var line = results[i];
                 try
                 {
-                    var coords = ToGeoCoordinates(converterObj, converter.DatumConverter);
+                    var coords = ToGeoCoordinates(line.Converter, line.DatumConverter);
                     // Only the first successful match, the one with the lowest index, is kept for
                     // the output lines and the hyperlinks.
                     if (tbInput.Tag == null)
@@ -279,7 +274,7 @@ namespace alleNor.GeoConverter
                 {
                     // Only the last failure is kept. If no converter parsed at all, it stays (-1,
                     // null), which clears both the selection and the error.
-                    read = new KeyValuePair<int, string>(i, e.Message);
+                    lastError = new KeyValuePair<int, string>(i, e.Message);
                     results.Remove(i);
                 }
             }
@@ -291,8 +286,8 @@ namespace alleNor.GeoConverter
             if (resultCount == 0)
             {
                 // keine Ergebnisse
-                cbModules.SelectedIndex = read.Key;
-                errorProvider.SetError(tbInput, read.Value);
+                cbModules.SelectedIndex = lastError.Key;
+                errorProvider.SetError(tbInput, lastError.Value);
             }
             else
             {
