@@ -39,7 +39,7 @@ internal class ErrorConverter : ICoordinateSystemConverter, IDatumConverter
 
     public string Name { get; }
     public string ClassName { get; }
-    public string? ConversationWarnings => null;
+    public string ConversationWarnings => null;
     public IList<string> SettingsKeys => null;
     public Type SettingsKeyType => null;
     public ResourceManager SettingsKeyResourceManager => null;

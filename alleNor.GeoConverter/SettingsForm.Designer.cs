@@ -50,7 +50,7 @@ namespace alleNor.GeoConverter
 			this.tbBrowserPath = new System.Windows.Forms.TextBox();
 			this.cbBrowser = new System.Windows.Forms.ComboBox();
 			this.lblBrowserDesc = new System.Windows.Forms.Label();
-			this.tbConverterSpecific = new System.Windows.Forms.TabPage();
+			this.tpConverterSpecific = new System.Windows.Forms.TabPage();
 			this.pnlConverterSpecific = new System.Windows.Forms.FlowLayoutPanel();
 			this.pnlButtons = new System.Windows.Forms.Panel();
 			this.btnOK = new System.Windows.Forms.Button();
@@ -60,7 +60,7 @@ namespace alleNor.GeoConverter
 			this.tpConverters.SuspendLayout();
 			this.tpGeneral.SuspendLayout();
 			this.gbBrowser.SuspendLayout();
-			this.tbConverterSpecific.SuspendLayout();
+			this.tpConverterSpecific.SuspendLayout();
 			this.pnlButtons.SuspendLayout();
 			this.SuspendLayout();
 			// 
@@ -68,7 +68,7 @@ namespace alleNor.GeoConverter
 			// 
 			this.tcSettings.Controls.Add(this.tpConverters);
 			this.tcSettings.Controls.Add(this.tpGeneral);
-			this.tcSettings.Controls.Add(this.tbConverterSpecific);
+			this.tcSettings.Controls.Add(this.tpConverterSpecific);
 			resources.ApplyResources(this.tcSettings, "tcSettings");
 			this.tcSettings.Name = "tcSettings";
 			this.tcSettings.SelectedIndex = 0;
@@ -189,12 +189,12 @@ namespace alleNor.GeoConverter
 			resources.ApplyResources(this.lblBrowserDesc, "lblBrowserDesc");
 			this.lblBrowserDesc.Name = "lblBrowserDesc";
 			// 
-			// tbConverterSpecific
+			// tpConverterSpecific
 			// 
-			this.tbConverterSpecific.Controls.Add(this.pnlConverterSpecific);
-			resources.ApplyResources(this.tbConverterSpecific, "tbConverterSpecific");
-			this.tbConverterSpecific.Name = "tbConverterSpecific";
-			this.tbConverterSpecific.UseVisualStyleBackColor = true;
+			this.tpConverterSpecific.Controls.Add(this.pnlConverterSpecific);
+			resources.ApplyResources(this.tpConverterSpecific, "tpConverterSpecific");
+			this.tpConverterSpecific.Name = "tpConverterSpecific";
+			this.tpConverterSpecific.UseVisualStyleBackColor = true;
 			// 
 			// pnlConverterSpecific
 			// 
@@ -236,7 +236,7 @@ namespace alleNor.GeoConverter
 			this.tpGeneral.ResumeLayout(false);
 			this.gbBrowser.ResumeLayout(false);
 			this.gbBrowser.PerformLayout();
-			this.tbConverterSpecific.ResumeLayout(false);
+			this.tpConverterSpecific.ResumeLayout(false);
 			this.pnlButtons.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
@@ -256,7 +256,7 @@ namespace alleNor.GeoConverter
 		private System.Windows.Forms.ListBox lbConverters;
 		private System.Windows.Forms.ListBox lbVisibleConverters;
 		private System.Windows.Forms.TabPage tpGeneral;
-		private System.Windows.Forms.TabPage tbConverterSpecific;
+		private System.Windows.Forms.TabPage tpConverterSpecific;
 		private System.Windows.Forms.GroupBox gbBrowser;
 		private System.Windows.Forms.TextBox tbBrowserPath;
 		private System.Windows.Forms.ComboBox cbBrowser;
