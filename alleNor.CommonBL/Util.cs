@@ -59,7 +59,7 @@ namespace alleNor.CommonBL
 							}
 
 							// value is only enterned into the rightmost parameter
-							parameters.Add(keys[k], ((k < keys.Length - 1)) ? null : value);
+							parameters.Add(keys[k], (k < keys.Length - 1) ? null : value);
 						}
 					}
 				}

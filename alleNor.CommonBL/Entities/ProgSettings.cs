@@ -121,7 +121,7 @@ namespace alleNor.CommonBL.Entities
 				// Binär-Codierung
 				using (var buffer = new MemoryStream())
 				{
-					new BinaryFormatter() { }.Serialize(buffer, _value);
+					new BinaryFormatter().Serialize(buffer, _value);
 					return buffer.ToArray();
 				}
 			}
@@ -141,7 +141,7 @@ namespace alleNor.CommonBL.Entities
 				// Binär-Codierung
 				using (var buffer = new MemoryStream(source as byte[]))
 				{
-					target.Value = new BinaryFormatter() { }.Deserialize(buffer);
+					target.Value = new BinaryFormatter().Deserialize(buffer);
 				}
 			}
 
