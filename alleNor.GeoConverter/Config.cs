@@ -206,22 +206,22 @@ public class Config
     /// </summary>
     private static KeyValuePair<ICoordinateSystemConverter, IDatumConverter> GetModule(string module, Modules modules)
     {
-        var x = module.Split(':');
+        var parts = module.Split(':');
 
-        module = x[0];
+        module = parts[0];
         ICoordinateSystemConverter csc = null;
 
         modules.modulesByClassName.TryGetValue(module, out csc);
         if (csc == null) modules.modulesByName.TryGetValue(module, out csc);
         csc ??= new ErrorConverter(module, module, $"{Resources.CouldNotLoadModule} {string.Format(Resources.ModuleNotFound_1, module)}");
         // Without a datum part, the converter's DefaultDatum is used.
-        if (x.Length == 1)
+        if (parts.Length == 1)
             return new KeyValuePair<ICoordinateSystemConverter, IDatumConverter>(csc, csc.DefaultDatum);
 
-        var dm = x[1];
-        modules.datumByClassName.TryGetValue(dm, out IDatumConverter dc);
-        if (dc == null) modules.datumByName.TryGetValue(dm, out dc);
-        dc ??= new ErrorConverter(dm, $"{Resources.CouldNotLoadModule} {string.Format(Resources.DatumNotFound_1, dm)}");
+        var datumName = parts[1];
+        modules.datumByClassName.TryGetValue(datumName, out IDatumConverter dc);
+        if (dc == null) modules.datumByName.TryGetValue(datumName, out dc);
+        dc ??= new ErrorConverter(datumName, $"{Resources.CouldNotLoadModule} {string.Format(Resources.DatumNotFound_1, datumName)}");
 
         return new KeyValuePair<ICoordinateSystemConverter, IDatumConverter>(csc, dc);
     }

@@ -90,8 +90,8 @@ namespace alleNor.CommonBL.Configuration
 			}
 
 			// Standard types
-			var result = Type.GetTypeCode(type);
-			switch (result)
+			var typeCode = Type.GetTypeCode(type);
+			switch (typeCode)
 			{
 				case TypeCode.Empty:
 					return null;
